@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's pick-up hides the block's Diamond; ActivateDiamond shows it again.
+/// </summary>
+public class MyHorizontalBlockManager : MonoBehaviour {
+
+	public GameObject Diamond;
+
+	public void ActivateDiamond () {
+		Diamond.SetActive (true);
+	}
+}
