@@ -30,7 +30,14 @@ public static class Scene {
 		Send("Start");
 	}
 
-	public static void Tap (GameObject button) { button.SendMessage("OnClick"); }
+	// The frame with the tap is drawn, then the waiting routines go on.
+	public static void Tap (GameObject button) {
+		button.SendMessage("OnClick");
+		Texture2D.frameDrawn = true;
+		MonoBehaviour.waiting.ForEach(routine => routine.MoveNext());
+		MonoBehaviour.waiting.Clear();
+		Texture2D.frameDrawn = false;
+	}
 
 	public static void Press (KeyCode key) {
 		Input.keyDown = key;
@@ -84,7 +91,7 @@ public static class Scene {
 
 	public static MyFlurryManager Ads () {
 		Open();
-		AdColony.videoAvailable = false; // until the host says so
+		AdColony.videoAvailable = false;
 		new GameObject("AdColonyManager").AddComponent<MyAdColonyManager>();
 		MyFlurryManager flurry = new GameObject("FlurryManager").AddComponent<MyFlurryManager>();
 		Wire(flurry);
@@ -100,16 +107,12 @@ public static class Program {
 		MyCameraManager infinite = Scene.InfiniteMode();
 		Console.WriteLine("Limits " + infinite.LeftLimit.transform.position + ", " + infinite.RightLimit.transform.position);
 		GameObject[] blocks = { infinite.HorizontalBlock1, infinite.HorizontalBlock2, infinite.HorizontalBlock3 };
+		GameObject[] diamonds = Array.ConvertAll(blocks, block => block.GetComponent<MyHorizontalBlockManager>().Diamond);
 		for(int frame = 0; frame < 300; frame++) {
-			Vector3[] before = Array.ConvertAll(blocks, block => block.transform.position);
+			Array.ForEach(diamonds, diamond => diamond.SetActive(false));
 			Scene.Climb(infinite.Player, 0.1f, 1);
-			for(int i = 0; i < 3; i++) {
-				GameObject diamond = blocks[i].GetComponent<MyHorizontalBlockManager>().Diamond;
-				if(!before[i].Equals(blocks[i].transform.position)) {
-					Console.WriteLine(blocks[i].name + " to " + blocks[i].transform.position + " (camera " + infinite.transform.position + "), diamond " + diamond.activeSelf);
-				}
-				diamond.SetActive(false);
-			}
+			for(int i = 0; i < 3; i++)
+				if(diamonds[i].activeSelf) Console.WriteLine(blocks[i].name + " to " + blocks[i].transform.position + " (camera " + infinite.transform.position + "), diamond shown");
 		}
 		Scene.Climb(infinite.Player, -0.1f, 50);
 		Console.WriteLine("Player fell to " + infinite.Player.position + ", camera " + infinite.transform.position);
@@ -117,10 +120,10 @@ public static class Program {
 		foreach(bool onlyUp in new[] { false, true }) {
 			MyCamera_NewModeManager newMode = Scene.NewMode(onlyUp);
 			Console.WriteLine("== 3. New-mode camera, OnlyUp " + onlyUp + ": limits " + newMode.LeftLimit.transform.position + ", " + newMode.RightLimit.transform.position);
-			Scene.Climb(newMode.Player, 0.1f, 60);
-			Console.WriteLine("Player " + newMode.Player.position + ", camera " + newMode.transform.position);
-			Scene.Climb(newMode.Player, -0.1f, 120);
-			Console.WriteLine("Player " + newMode.Player.position + ", camera " + newMode.transform.position);
+			foreach(float dy in new[] { 0.1f, -0.2f }) {
+				Scene.Climb(newMode.Player, dy, 60);
+				Console.WriteLine("Player " + newMode.Player.position + ", camera " + newMode.transform.position);
+			}
 		}
 
 		MyEndGameMessageManager screen = Scene.EndGame();

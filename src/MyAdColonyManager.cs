@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// AdColony's videos. A rewarded video, AdColony's or Flurry's, pays coins.
-/// </summary>
+// AdColony's videos. A rewarded video, AdColony's or Flurry's, pays coins.
 public class MyAdColonyManager : MonoBehaviour {
 
 	private int coinsForVideo = 10;

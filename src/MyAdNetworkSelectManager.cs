@@ -1,12 +1,9 @@
 using UnityEngine;
 
-/// <summary>
-/// Turns to another ad network when one has no ad.
-/// </summary>
+// Turns to another ad network when one has no ad.
 public class MyAdNetworkSelectManager : MonoBehaviour {
 
 	public void ShowBanner_TryAnother (string failedNetwork) {
-		// No other network in the game has banners, so the banner space stays empty.
 		Debug.Log("My AdNetworkSelect ShowBanner_TryAnother: no other banner network after " + failedNetwork);
 	}
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Only the store's success for the ad-free pack saves it and hides the end-game screen's button.
-/// </summary>
+// Only the store's success for the ad-free pack saves it and hides the end-game screen's button.
 public class MyBuyAdFreeManager : MonoBehaviour {
 
 	void OnEnable() {
@@ -24,10 +22,7 @@ public class MyBuyAdFreeManager : MonoBehaviour {
 		Debug.Log("My BuyAdFree purchaseSucceededEvent: " + sku);
 		if(sku.Equals("ad_free")) {
 			MyPlayerPrefsManager.saveAdFree (1);
-			GameObject endGameMessage = GameObject.Find ("EndGameMessage");
-			if(endGameMessage != null) {
-				endGameMessage.GetComponent<MyEndGameMessageManager> ().HideAdFreeButton ();
-			}
+			GameObject.Find ("EndGameMessage").GetComponent<MyEndGameMessageManager> ().HideAdFreeButton ();
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class MyEndGameMessageManager : MonoBehaviour {
@@ -48,7 +49,7 @@ public class MyEndGameMessageManager : MonoBehaviour {
 	
 	void ShareButtonOnClick(GameObject receivedGO) {
 		GameObject.Find("/SoundManager").GetComponent<MySoundManager>().PlaySoundClick();
-		CaptureAndShare ();
+		StartCoroutine (CaptureAndShare ());
 	}
 	
 	void LeaderboardButtonOnClick(GameObject receivedGO) {
@@ -61,7 +62,9 @@ public class MyEndGameMessageManager : MonoBehaviour {
 		GameObject.Find("/BuyAdFreeManager").GetComponent<MyBuyAdFreeManager>().PurchaseAdFreePack();
 	}
 
-	void CaptureAndShare() {
+	IEnumerator CaptureAndShare() {
+		// The screen can be read only once the frame is drawn.
+		yield return new WaitForEndOfFrame();
 		// save screenshot
 		string path = SaveScreenshot();
 
@@ -75,7 +78,7 @@ public class MyEndGameMessageManager : MonoBehaviour {
 		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + path);
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
-		intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+		intentObject.Call<AndroidJavaObject>("setType", "image/png");
 		
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

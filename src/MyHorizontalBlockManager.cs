@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The player's pick-up hides the block's Diamond; ActivateDiamond shows it again.
-/// </summary>
+// The player's pick-up hides the block's Diamond; ActivateDiamond shows it again.
 public class MyHorizontalBlockManager : MonoBehaviour {
 
 	public GameObject Diamond;

@@ -6,9 +6,7 @@ using UnityEngine;
 public static class GoogleIAB {
 	public static void purchaseProduct (string sku) {
 		Debug.Log("GoogleIAB purchaseProduct: " + sku);
-		if(GoogleIABManager.purchaseFailedEvent != null) {
-			GoogleIABManager.purchaseFailedEvent("unpaid: no store here");
-		}
+		GoogleIABManager.purchaseFailedEvent?.Invoke("unpaid: no store here");
 	}
 }
 

@@ -11,9 +11,7 @@ public class UIEventListener : MonoBehaviour {
 
 	// NGUI sends OnClick to the button that was tapped.
 	void OnClick () {
-		if(onClick != null) {
-			onClick(gameObject);
-		}
+		onClick?.Invoke(gameObject);
 	}
 
 	public static UIEventListener Get (GameObject go) {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine, which can't run here: only what the scripts and the host call.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -23,8 +24,13 @@ namespace UnityEngine {
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
 	}
 
-	public class Behaviour : Component { }
-	public class MonoBehaviour : Behaviour { }
+	public class MonoBehaviour : Component {
+		// Routines waiting for the frame's end, for the host.
+		public static List<IEnumerator> waiting = new List<IEnumerator>();
+		public void StartCoroutine (IEnumerator routine) { if(routine.MoveNext()) waiting.Add(routine); }
+	}
+
+	public class WaitForEndOfFrame { }
 	public class Transform : Component { public Vector3 position; }
 
 	public class GameObject : Object {
@@ -53,7 +59,6 @@ namespace UnityEngine {
 
 		public void SetActive (bool value) { activeSelf = value; }
 
-		// Calls the method, private or public, on each component that has it.
 		public void SendMessage (string methodName) {
 			foreach(Component component in components.ToArray()) {
 				MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -95,7 +100,7 @@ namespace UnityEngine {
 	public static class Screen { public static int width, height; }
 
 	// An orthographic camera looking along +z; z is the distance in front of it.
-	public class Camera : Behaviour {
+	public class Camera : Component {
 		public float orthographicSize = 5f;
 		public float aspect { get { return (float) Screen.width / Screen.height; } }
 
@@ -124,7 +129,6 @@ namespace UnityEngine {
 	public enum KeyCode { None, Escape }
 
 	public static class Input {
-		// The key that the host pressed in this frame.
 		public static KeyCode keyDown = KeyCode.None;
 		public static bool GetKeyDown (KeyCode key) { return key == keyDown; }
 	}
@@ -145,7 +149,7 @@ namespace UnityEngine {
 		public static void SetInt (string key, int value) { values[key] = value; }
 	}
 
-	public class AudioSource : Behaviour {
+	public class AudioSource : Component {
 		public bool isPlaying;
 		public void Play () { isPlaying = true; }
 	}
@@ -162,6 +166,8 @@ namespace UnityEngine {
 	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Object {
+		// True while the host draws the frame: only then can the screen be read.
+		public static bool frameDrawn;
 		int width, height;
 		byte[] pixels;
 
@@ -172,7 +178,9 @@ namespace UnityEngine {
 		}
 
 		// There is no screen here, so the pixels stay blank.
-		public void ReadPixels (Rect source, int destX, int destY, bool recalculateMipMaps) { }
+		public void ReadPixels (Rect source, int destX, int destY, bool recalculateMipMaps) {
+			if(!frameDrawn) throw new InvalidOperationException("ReadPixels outside the drawing frame");
+		}
 
 		public byte[] EncodeToPNG () {
 			MemoryStream png = new MemoryStream();
@@ -186,7 +194,7 @@ namespace UnityEngine {
 		string className;
 		List<string> calls = new List<string>();
 
-		public AndroidJavaObject (string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject (string className) { this.className = className; }
 
 		public void Call (string methodName, params object[] args) { Call<object>(methodName, args); }
 		public T Call<T> (string methodName, params object[] args) { return Answer<T>(methodName + "(" + string.Join(", ", args) + ")"); }

@@ -112,7 +112,7 @@ public class GameTests {
 		string file = Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.png"));
 		Assert.Equal(new byte[] { 0x89, (byte) 'P', (byte) 'N', (byte) 'G' }, File.ReadAllBytes(file)[..4]);
 		Assert.Contains("currentActivity.startActivity(android.content.Intent {setAction(android.content.Intent.ACTION_SEND); "
-			+ "putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(file://" + file + ")); setType(image/jpeg)})", Logged());
+			+ "putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(file://" + file + ")); setType(image/png)})", Logged());
 		Assert.True(ClickPlayed());
 	}
 
