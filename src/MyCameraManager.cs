@@ -40,8 +40,8 @@ public class MyCameraManager : MonoBehaviour {
 
 		// Centers each limit half its scaled width outside the screen edge, so its inner edge
 		// lines up with that edge.
-		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (height/2), (float)(Screen.height/2), 0));
-		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3((float) Screen.width + (height2/2), (float)(Screen.height/2), 0));
+		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (height/2), Screen.height/2, 0));
+		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(Screen.width + (height2/2), Screen.height/2, 0));
 	}
 	
 	// Update is called once per frame

@@ -27,8 +27,8 @@ public class MyCamera_NewModeManager : MonoBehaviour {
 		float height = LeftLimit.GetComponent<UISprite>().width * Screen.height / 1280;
 		float height2 = RightLimit.GetComponent<UISprite>().width * Screen.height / 1280;
 		
-		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (height/2), (float)(Screen.height/2), 0));
-		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3((float) Screen.width + (height2/2), (float)(Screen.height/2), 0));
+		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (height/2), Screen.height/2, 0));
+		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(Screen.width + (height2/2), Screen.height/2, 0));
 	}
 	
 	// Update is called once per frame
