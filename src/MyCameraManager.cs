@@ -48,13 +48,12 @@ public class MyCameraManager : MonoBehaviour {
 	void Update () {
 		Vector3 point = camera.WorldToViewportPoint (Player.position);
 		Vector3 delta = Player.position - camera.ViewportToWorldPoint(new Vector3 (0.5f, 0.5f, point.z));
-		Vector3 destination = point - new Vector3 (0.5f, 0.5f, 0);
 			
 		// The camera moves only while the player is above the view center, so it never scrolls
 		// down.
 		if (delta.y > 0) {		
-			Vector3 destination2 = new Vector3(transform.position.x, transform.position.y + delta.y, transform.position.z);
-			transform.position = Vector3.SmoothDamp(transform.position, destination2, ref velocity, dampTime);
+			Vector3 destination = new Vector3(transform.position.x, transform.position.y + delta.y, transform.position.z);
+			transform.position = Vector3.SmoothDamp(transform.position, destination, ref velocity, dampTime);
 		}
 		
 		if(delta.y > 0) {

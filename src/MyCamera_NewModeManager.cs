@@ -39,13 +39,13 @@ public class MyCamera_NewModeManager : MonoBehaviour {
 		// With OnlyUp off, the camera eases toward the player both up and down. With it on, it
 		// only rises, as in MyCameraManager.
 		if (!OnlyUp) {		
-			Vector3 destination2 = new Vector3(transform.position.x, transform.position.y + delta.y, transform.position.z);
+			Vector3 destination = new Vector3(transform.position.x, transform.position.y + delta.y, transform.position.z);
 			// velocity stays in a field because SmoothDamp carries it across frames.
-			transform.position = Vector3.SmoothDamp(transform.position, destination2, ref velocity, dampTime);
+			transform.position = Vector3.SmoothDamp(transform.position, destination, ref velocity, dampTime);
 		} else {
 			if (delta.y > 0) {		
-				Vector3 destination2 = new Vector3(transform.position.x, transform.position.y + delta.y, transform.position.z);
-				transform.position = Vector3.SmoothDamp(transform.position, destination2, ref velocity, dampTime);
+				Vector3 destination = new Vector3(transform.position.x, transform.position.y + delta.y, transform.position.z);
+				transform.position = Vector3.SmoothDamp(transform.position, destination, ref velocity, dampTime);
 			}
 		}
 	}
