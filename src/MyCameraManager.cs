@@ -35,13 +35,13 @@ public class MyCameraManager : MonoBehaviour {
 	void Start () {		
 		// UISprite.width and Screen.height are ints, so this is integer math scaled to a
 		// 1280-pixel-high screen: sprite width 100 on a 1920-high screen gives 150.
-		float height = LeftLimit.GetComponent<UISprite>().width * Screen.height / 1280;
-		float height2 = RightLimit.GetComponent<UISprite>().width * Screen.height / 1280;
+		float leftWidth = LeftLimit.GetComponent<UISprite>().width * Screen.height / 1280;
+		float rightWidth = RightLimit.GetComponent<UISprite>().width * Screen.height / 1280;
 
 		// Centers each limit half its scaled width outside the screen edge, so its inner edge
 		// lines up with that edge.
-		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (height/2), Screen.height/2, 0));
-		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(Screen.width + (height2/2), Screen.height/2, 0));
+		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (leftWidth/2), Screen.height/2, 0));
+		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(Screen.width + (rightWidth/2), Screen.height/2, 0));
 	}
 	
 	// Update is called once per frame

@@ -24,11 +24,11 @@ public class MyCamera_NewModeManager : MonoBehaviour {
 	bool firstTime = true;
 
 	void Start () {		
-		float height = LeftLimit.GetComponent<UISprite>().width * Screen.height / 1280;
-		float height2 = RightLimit.GetComponent<UISprite>().width * Screen.height / 1280;
+		float leftWidth = LeftLimit.GetComponent<UISprite>().width * Screen.height / 1280;
+		float rightWidth = RightLimit.GetComponent<UISprite>().width * Screen.height / 1280;
 		
-		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (height/2), Screen.height/2, 0));
-		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(Screen.width + (height2/2), Screen.height/2, 0));
+		LeftLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(0 - (leftWidth/2), Screen.height/2, 0));
+		RightLimit.transform.position = camera.ScreenToWorldPoint(new Vector3(Screen.width + (rightWidth/2), Screen.height/2, 0));
 	}
 	
 	// Update is called once per frame
